@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface BaseBullet
+{
+	void SetDamage(int damage);
+	int GetDamage ();
+	void Fire(Transform target);
+}
