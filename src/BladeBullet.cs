@@ -3,7 +3,6 @@
  * by that enemy's shield. The object destroys itself half a second after it starts.
  */
 using UnityEngine;
-using AnimTools;
 
 public class BladeBullet : MonoBehaviour, BaseBullet
 {

@@ -5,7 +5,6 @@
  * shield-reduced damage, spawns an explosion and removes itself.
  */
 using UnityEngine;
-using AnimTools;
 
 public class Bomb : MonoBehaviour, BaseBullet {
 

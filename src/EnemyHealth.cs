@@ -5,7 +5,6 @@
  * seconds later.
  */
 using UnityEngine;
-using AnimTools;
 
 public class EnemyHealth : MonoBehaviour {
 

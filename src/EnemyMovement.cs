@@ -59,7 +59,13 @@ public class EnemyMovement : MonoBehaviour {
                 {
                     // The direction stored on the point just reached sets the facing for the next
                     // leg.
-                    enemyAnimation.Flip(movePath[currentPoint].GetComponent<WayDirection>().currentDirection);
+                    if (enemyAnimation != null)
+                    {
+                        enemyAnimation.Flip(movePath[currentPoint].GetComponent<WayDirection>().currentDirection);
+                    }else
+                    {
+                        GetComponent<FlyAnimation>().Flip(movePath[currentPoint].GetComponent<WayDirection>().currentDirection);
+                    }
                     currentPoint++;
                 }
             }

@@ -26,6 +26,12 @@ public class EnemyTrigger : MonoBehaviour {
         {
             RemoveDieEnemy();
         }
+
+        // The tower that holds this range attacks the first living enemy in it.
+        if (enemiesList.Count > 0)
+        {
+            GetComponentInParent<SpawningBulletAttack>().Attack(enemiesList[0]);
+        }
     }
     void OnTriggerEnter2D(Collider2D other)
     {

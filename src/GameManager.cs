@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
         {
             isGameOver = true;
 
-            if (maxTowerLife > 0)
+            if (towerLife > 0)
             {
                 LevelClear();
             }else
@@ -140,7 +140,6 @@ public class GameManager : MonoBehaviour {
 		} else if ((towerLife - _damage) <= 0) 
 		{
 			towerLife = 0;
-			GameOver ();
 		}
 
 	}
