@@ -79,14 +79,14 @@ public class JobTests
     static UIManager UI { get { return UIManager._instance; } }
     static int ButtonSounds { get { return AudioManager.Instance.GetComponent<AudioSource>().played.Count; } }
 
-    // Both waves with no tower: every enemy reaches the base.
+    // Both waves with no tower: every enemy reaches the base, and the last one empties it.
     static void LoseLevel1()
     {
         Level1();
         NewWave();
         Assert.True(Until(() => GameObject.FindGameObjectWithTag("NewWave") != null));
         NewWave();
-        Assert.True(Until(() => UI.gameOverPanel.activeSelf, 40));
+        Assert.True(Until(() => Game.towerLife == 0, 40));
     }
 
     // A bomb tower in each bend kills every enemy of both waves.
@@ -148,6 +148,8 @@ public class JobTests
         Assert.Equal("100", UI.coinText.text);
         Assert.Equal("4", UI.lifeText.text);
         Assert.Equal(4, Game.remainEnemy);
+        Do("escape");
+        Assert.False(Host.quit);
     }
 
     [Fact]
@@ -362,13 +364,7 @@ public class JobTests
     [Fact]
     public void J17_AnEmptyBaseEndsTheGameAndEscapeThenQuits()
     {
-        Level1();
-        Do("escape");
-        Assert.False(Host.quit);
-        NewWave();
-        Assert.True(Until(() => GameObject.FindGameObjectWithTag("NewWave") != null));
-        NewWave();
-        Assert.True(Until(() => Game.towerLife == 0, 40));
+        LoseLevel1();
         Do("wait 1.4");
         Assert.False(UI.gameOverPanel.activeSelf);
         Assert.True(Until(() => UI.gameOverPanel.activeSelf, 0.2f));
