@@ -81,15 +81,15 @@ public class Bomb : MonoBehaviour, BaseBullet {
         {
             if (target != null)
             {
-                // A destroyed target or aoeDamageOnly skips the damage, and then no explosion is
-                // spawned either.
+                // A destroyed target or aoeDamageOnly skips the damage; the explosion is spawned
+                // either way.
                 if (!aoeDamageOnly && target.GetComponent<EnemyHealth>().currentLife > 0)
                 {
                     int targetShield = target.GetComponent<EnemyInfo>()._shield;
                     target.GetComponent<EnemyHealth>().Damage(Mathf.FloorToInt(this.damage - (targetShield / 10.0f) * this.damage));
-                    Instantiate(explosion, transform.position, Quaternion.Euler(0, 0, 0));
                 }
             }
+            Instantiate(explosion, transform.position, Quaternion.Euler(0, 0, 0));
             Destroy(gameObject);
         }
     }

@@ -50,6 +50,8 @@ public class EnemyMovement : MonoBehaviour {
                 {
                     GameManager._instance.DamageLife(GetComponent<EnemyInfo>()._attack);
 					GameManager._instance.remainEnemy--;
+					// Gone from the game: towers and bullets skip it, so it is not killed and counted again.
+					enemyHealth.currentLife = 0;
 
                     isStop = true;
                     StopMove();

@@ -185,6 +185,10 @@ public class JobTests
     public void J07_WalkersAndFlyersWalkThePathTurnedAtEachPointAndHurtTheBase()
     {
         Level1();
+        // A tower beside the last point: its bombs land after each enemy has reached the base,
+        // and an enemy counted as gone there is not killed and counted again.
+        Build(2, "Bomb tower");
+        Spot(2).transform.position = new Vector3(12, 3);
         NewWave();
         Assert.True(Until(() => Object.FindObjectOfType<EnemyAnimation>() != null));
         var walker = Object.FindObjectOfType<EnemyAnimation>();
@@ -199,6 +203,7 @@ public class JobTests
         Assert.True(Until(() => (Vector2)flyer.position == new Vector2(9, 3)));
         Assert.True(Until(() => Game.remainEnemy == 0));
         Assert.Equal(0, Game.towerLife);
+        Assert.Equal("80", UI.coinText.text);
     }
 
     [Fact]
@@ -268,6 +273,10 @@ public class JobTests
         Assert.True(turn > 0);
         Assert.Equal(0, target.currentLife);
         Assert.NotNull(Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.name == "Explosion(Clone)"));
+        // An area-only bomb leaves its target's life alone, and still explodes where it lands.
+        Spot(-2).GetComponent<SpawningBulletAttack>().arrowPrefab.GetComponent<Bomb>().aoeDamageOnly = true;
+        Assert.True(Until(() => Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name == "Explosion(Clone)") == 2, 3));
+        Assert.Equal(3, Game.remainEnemy);
     }
 
     [Fact]
