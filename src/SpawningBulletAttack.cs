@@ -39,7 +39,7 @@ public class SpawningBulletAttack : MonoBehaviour
 			target.GetComponent<EnemyHealth>().currentLife > 0) 
 		{
 			// create bullet
-			GameObject bulletGO = (GameObject)Instantiate(arrowPrefab, firePoint.position, firePoint.rotation);
+			GameObject bulletGO = Instantiate(arrowPrefab, firePoint.position, firePoint.rotation);
 			BaseBullet bullet = bulletGO.GetComponent<BaseBullet>();
 
 			// seek target

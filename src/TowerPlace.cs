@@ -25,16 +25,16 @@ public class TowerPlace : MonoBehaviour
 
     public void CreateTower(GameObject towerPrefab)
     {
-        GameObject effectGO = (GameObject)Instantiate(smokeEffect, transform.position, transform.rotation);
-        GameObject newTower = (GameObject)Instantiate(towerPrefab, transform.position, transform.rotation);
+        Instantiate(smokeEffect, transform.position, transform.rotation);
+        GameObject newTower = Instantiate(towerPrefab, transform.position, transform.rotation);
         newTower.transform.parent = transform.parent;
         newTower.transform.position = transform.position;
         Destroy(gameObject);
     }
     public void SellTower(GameObject towerPrefab)
     {
-        GameObject effectGO = (GameObject)Instantiate(smokeEffect, transform.position, transform.rotation);
-        GameObject newTower = (GameObject)Instantiate(towerPrefab, transform.position, transform.rotation);
+        Instantiate(smokeEffect, transform.position, transform.rotation);
+        GameObject newTower = Instantiate(towerPrefab, transform.position, transform.rotation);
         newTower.transform.parent = transform.parent;
         newTower.transform.position = transform.position;
         Destroy(gameObject);
