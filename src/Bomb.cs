@@ -89,7 +89,7 @@ public class Bomb : MonoBehaviour, BaseBullet {
                     target.GetComponent<EnemyHealth>().Damage(Mathf.FloorToInt(this.damage - (targetShield / 10.0f) * this.damage));
                 }
             }
-            Instantiate(explosion, transform.position, Quaternion.Euler(0, 0, 0));
+            Instantiate(explosion, transform.position, Quaternion.identity);
             Destroy(gameObject);
         }
     }
