@@ -40,13 +40,13 @@ public class BuildTower : MonoBehaviour {
 
     public void Clicked()
     {
-        TowerPlace buildTower = GetComponentInParent<TowerPlace>();
+        TowerPlace towerPlace = GetComponentInParent<TowerPlace>();
 
-        if (buildTower != null && GameManager._instance.GetCoin() >= towerPrefab.GetComponent<TowerInfo>().priceBuild && canBuild)
+        if (towerPlace != null && GameManager._instance.GetCoin() >= towerPrefab.GetComponent<TowerInfo>().priceBuild && canBuild)
         {
             // The tower is created before the charge; ReduceCoin subtracts only if the balance
             // still covers the price.
-            buildTower.CreateTower(towerPrefab);
+            towerPlace.CreateTower(towerPrefab);
             GameManager._instance.ReduceCoin(towerPrefab.GetComponent<TowerInfo>().priceBuild);
         }
     }
