@@ -1,5 +1,5 @@
-// One test a job of the jobs list (J1 to J20), each driven through the example's scenes as a user
-// drives it: its commands, or the same engine calls.
+// Each test drives the example's scenes as a user drives them: through its commands, or the same
+// engine calls.
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -102,7 +102,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J01_MapUnlocksLevel1AndOpensAndClosesWithTheButtonSound()
+    public void MapUnlocksLevel1AndOpensAndClosesWithTheButtonSound()
     {
         Start();
         Assert.Equal(1, PlayerPrefs.GetInt("Level1"));
@@ -115,7 +115,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_MoreGamesOpensTheStoreAddress()
+    public void MoreGamesOpensTheStoreAddress()
     {
         Start();
         Assert.Contains("Opens https://play.google.com/store/apps/developer", Printed(() => Do("button more")));
@@ -123,7 +123,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_OnlyAnUnlockedEntryLoadsItsLevelASecondLater()
+    public void OnlyAnUnlockedEntryLoadsItsLevelASecondLater()
     {
         Start();
         var entries = Object.FindObjectsOfType<LevelItems>();
@@ -142,7 +142,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_LevelStartSetsCoinsLifeAndRemainingEnemies()
+    public void LevelStartSetsCoinsLifeAndRemainingEnemies()
     {
         Level1();
         Assert.Equal("100", UI.coinText.text);
@@ -153,7 +153,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_ClickingNewWaveStartsTheWaveAndAwardsTheBonus()
+    public void ClickingNewWaveStartsTheWaveAndAwardsTheBonus()
     {
         Level1();
         NewWave();
@@ -164,7 +164,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_AWaveSpawnsItsEnemiesAtTheStartThenWaitsForTheNext()
+    public void AWaveSpawnsItsEnemiesAtTheStartThenWaitsForTheNext()
     {
         Level1();
         NewWave();
@@ -182,7 +182,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_WalkersAndFlyersWalkThePathTurnedAtEachPointAndHurtTheBase()
+    public void WalkersAndFlyersWalkThePathTurnedAtEachPointAndHurtTheBase()
     {
         Level1();
         // A tower beside the last point: its bombs land after each enemy has reached the base,
@@ -207,7 +207,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_ASpotBuildsOnlyAnAffordableUnlockedTower()
+    public void ASpotBuildsOnlyAnAffordableUnlockedTower()
     {
         Level1();
         Click(Spot(-2));
@@ -227,7 +227,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_SellingATowerPutsTheSpotBackAndPays()
+    public void SellingATowerPutsTheSpotBackAndPays()
     {
         Level1();
         Build(-2, "Bomb tower");
@@ -238,7 +238,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ATowerFiresAtTheEnemiesInItsRangeAndDropsTheDead()
+    public void ATowerFiresAtTheEnemiesInItsRangeAndDropsTheDead()
     {
         Level1();
         Build(-2, "Bomb tower");
@@ -252,7 +252,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_ABombArcsToItsTargetHurtsItExplodesAndIsRemoved()
+    public void ABombArcsToItsTargetHurtsItExplodesAndIsRemoved()
     {
         Level1();
         Build(-2, "Bomb tower");
@@ -280,7 +280,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_ABladeHurtsTheEnemiesInItForHalfASecond()
+    public void ABladeHurtsTheEnemiesInItForHalfASecond()
     {
         Level1();
         Build(-2, "Blade tower");
@@ -297,7 +297,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_AHitFlashesRedAndAKillPaysPlaysAndRemovesTheEnemy()
+    public void AHitFlashesRedAndAKillPaysPlaysAndRemovesTheEnemy()
     {
         Level1();
         Build(-2, "Blade tower");
@@ -319,7 +319,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_InfoPanelsShowTheClickedTowerOrEnemyAndGroundHidesThem()
+    public void InfoPanelsShowTheClickedTowerOrEnemyAndGroundHidesThem()
     {
         Level1();
         Build(-2, "Bomb tower");
@@ -339,7 +339,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_DraggingOnTheGroundMovesTheCameraUntilRelease()
+    public void DraggingOnTheGroundMovesTheCameraUntilRelease()
     {
         Level1();
         Do("drag 400 240 600 240");
@@ -351,7 +351,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_PauseStopsGameTimeAndResumeRestartsIt()
+    public void PauseStopsGameTimeAndResumeRestartsIt()
     {
         Level1();
         NewWave();
@@ -371,7 +371,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_AnEmptyBaseEndsTheGameAndEscapeThenQuits()
+    public void AnEmptyBaseEndsTheGameAndEscapeThenQuits()
     {
         LoseLevel1();
         Do("wait 1.4");
@@ -385,7 +385,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_KillingEveryEnemyClearsTheLevelAndUnlocksTheNext()
+    public void KillingEveryEnemyClearsTheLevelAndUnlocksTheNext()
     {
         ClearLevel1();
         Assert.Equal(4, Game.towerLife);
@@ -398,7 +398,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_OneGameEndShowsOneInterstitial()
+    public void OneGameEndShowsOneInterstitial()
     {
         string printed = Printed(() =>
         {
@@ -410,7 +410,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_NextRestartAndQuitLoadTheirScenesWithTheButtonSound()
+    public void NextRestartAndQuitLoadTheirScenesWithTheButtonSound()
     {
         ClearLevel1();
         Assert.True(Until(() => UI.levelClearPanel.activeSelf, 2));
